@@ -1,7 +1,6 @@
 using Microsoft.Practices.Unity;
 using RehostedDesigner.ToolboxModule.Contracts;
 using System.Windows.Threading;
-using Microsoft.Practices.Prism.ViewModel;
 using RehostedDesigner.Services.Contracts;
 using System.Activities.Presentation.Toolbox;
 using System.Linq;

@@ -12,6 +12,7 @@ using RehostedDesigner.Designer.ViewModels.Contracts;
 using Solvano.WorkflowDesigner.Contracts;
 
 using Solvano.WorkflowDesigner.Storage.Contracts;
+using Solvano.WorkflowTypeManagementModule.ViewModels;
 
 namespace Solvano.WorkflowSaveModule.ViewModels
 {
