@@ -51,12 +51,12 @@ namespace Solvano.WorkflowTypeManagementModule.ViewModels
         {
             get
             {
-                // The text is cut to 50 characters, with "..." added when its length is 50 or
-                // more; a 60-character text gives 50 characters plus "...", and a 50-character
-                // text also gets "...".
+                // The text is cut to 50 characters, with "..." added only when it was cut; a
+                // 60-character text gives 50 characters plus "...", and a 50-character text stays
+                // as it is.
                 int length = Description.Length < 50 ? Description.Length : 50;
 
-                return Description.Substring(0, length) + (length < 50 ? string.Empty : "...");
+                return Description.Substring(0, length) + (Description.Length > 50 ? "..." : string.Empty);
             }
         }
 
