@@ -15,11 +15,12 @@ namespace Solvano.ActivityWorkflowType
 
         public void LoadActivities(bool copyMissing)
         {
+            string copyFolder = ActivityPaths.DestFileName;
             foreach (string file in Directory.GetFiles(ActivityPaths.FileName, "*.dll"))
             {
                 // Every save compiles a new assembly name, so a copy named after it is never
                 // overwritten while it is loaded.
-                string copy = Path.Combine(ActivityPaths.DestFileName, AssemblyName.GetAssemblyName(file).Name + ".dll");
+                string copy = Path.Combine(copyFolder, AssemblyName.GetAssemblyName(file).Name + ".dll");
                 if (copyMissing && !File.Exists(copy))
                 {
                     File.Copy(file, copy);
