@@ -1,6 +1,5 @@
 namespace Solvano.WorkflowTypeManagementModule
 {
-    using System.ComponentModel;
     using System.Windows;
     using Solvano.WorkflowTypeManagementModule.ViewModels;
 
