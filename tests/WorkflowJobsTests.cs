@@ -1,6 +1,8 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Linq;
+using System.Resources;
 using System.Threading;
 using Microsoft.Practices.Unity;
 using RehostedDesigner.Designer.ViewModels.Contracts;
@@ -8,6 +10,7 @@ using RehostedDesigner.ToolboxModule.Contracts;
 using Solvano.ActivityWorkflowType;
 using Solvano.WorkflowDesigner.Contracts;
 using Solvano.WorkflowDesigner.Storage.Contracts;
+using Solvano.WorkflowSaveModule;
 using Solvano.WorkflowTypeManagementModule.ViewModels;
 using Xunit;
 
@@ -205,6 +208,17 @@ namespace Solvano.WorkflowDesigner.Tests
             Assert.True(adapter.DeleteDesignerModel("Tests.Deleted"));
             Assert.False(File.Exists(library));
             Assert.False(adapter.DeleteDesignerModel("Tests.Deleted"));
+        }
+
+        [Fact]
+        public void SaveMenuIsBuiltWhereItsModuleLoadsIt()
+        {
+            var library = typeof(TypeBasedSaveModule).Assembly;
+            using (var reader = new ResourceReader(library.GetManifestResourceStream("Solvano.WorkflowSaveModule.g.resources")))
+            {
+                // TypeBasedSaveModule loads "/Solvano.WorkflowSaveModule;component/MenuItems.xaml".
+                Assert.Contains("menuitems.baml", reader.Cast<DictionaryEntry>().Select(entry => (string)entry.Key));
+            }
         }
     }
 }
