@@ -37,7 +37,7 @@ namespace Solvano.WorkflowDesigner.Tests
         public readonly List<object> Roots = new List<object>();
         public string ErrorXaml;
 
-        public object CurrentSurface { get { return null; } }
+        public object CurrentSurface { get; set; }
 
         public void ReloadDesigner(object root) { Roots.Add(root); }
 

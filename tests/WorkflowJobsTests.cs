@@ -5,20 +5,22 @@ using System.Linq;
 using System.Resources;
 using System.Threading;
 using Microsoft.Practices.Unity;
+using RehostedDesigner.Designer.ViewModels;
 using RehostedDesigner.Designer.ViewModels.Contracts;
 using RehostedDesigner.ToolboxModule.Contracts;
 using Solvano.ActivityWorkflowType;
 using Solvano.WorkflowDesigner.Contracts;
 using Solvano.WorkflowDesigner.Storage.Contracts;
 using Solvano.WorkflowSaveModule;
+using Solvano.WorkflowSaveModule.ViewModels;
 using Solvano.WorkflowTypeManagementModule.ViewModels;
 using Xunit;
 
 namespace Solvano.WorkflowDesigner.Tests
 {
     /// <summary>
-    /// The dialog's jobs, through a container joined as the start joins it, with doubles only at
-    /// the WPF and System.Activities ends.
+    /// The jobs of the dialog and of the Save command, through a container joined as the start
+    /// joins it, with doubles only at the WPF and System.Activities ends.
     /// </summary>
     public class WorkflowJobsTests
     {
@@ -208,6 +210,18 @@ namespace Solvano.WorkflowDesigner.Tests
             Assert.True(adapter.DeleteDesignerModel("Tests.Deleted"));
             Assert.False(File.Exists(library));
             Assert.False(adapter.DeleteDesignerModel("Tests.Deleted"));
+        }
+
+        [Fact]
+        public void SaveNeedsAModelOnADesignerSurface()
+        {
+            container.RegisterType<object, WorkflowSaveViewModel>("WorkflowSaveViewModel");
+            var save = (WorkflowSaveViewModel)container.Resolve<object>("WorkflowSaveViewModel");
+            designer.CurrentSurface = new LoadErrorDesignerSurface("<Activity />");
+            Assert.False(save.SaveCommand.CanExecute(null));
+
+            storageData.DesignerModel = new ModelDouble(new object());
+            Assert.False(save.SaveCommand.CanExecute(null));
         }
 
         [Fact]
