@@ -163,6 +163,9 @@ namespace Solvano.WorkflowDesigner.Tests
             standard.CreateFailure = applicationError
                 ? (Exception)new ApplicationException("no storage")
                 : new InvalidOperationException("no storage");
+            var previous = new ModelDouble(new object());
+            storageData.WorkflowType = extra;
+            storageData.DesignerModel = previous;
 
             container.Resolve<CreateWorkflow>().New(standard);
             WaitForEnd();
@@ -170,6 +173,9 @@ namespace Solvano.WorkflowDesigner.Tests
             Assert.Equal(new[] { message }, main.Errors);
             Assert.Equal("Create failed", main.Statuses.Last());
             Assert.Empty(designer.Roots);
+            // The open workflow stays paired with its own type, so a later save uses its adapter.
+            Assert.Same(extra, storageData.WorkflowType);
+            Assert.Same(previous, storageData.DesignerModel);
         }
 
         [Fact]

@@ -64,11 +64,11 @@ namespace Solvano.WorkflowTypeManagementModule.ViewModels
         {
             try
             {
+                // The model is created before the type is stored, so if creation throws,
+                // storageData keeps the previous type with the previous model.
+                storageData.DesignerModel = type.StorageAdapter.CreateNewDesignerModel();
                 // We keep typeof last created workflow for save
                 storageData.WorkflowType = type;
-                // The type is stored before the model is created, so if creation throws,
-                // storageData keeps the new type with the previous model.
-                storageData.DesignerModel = type.StorageAdapter.CreateNewDesignerModel();
 
                 designerViewModel.ReloadDesigner(storageData.DesignerModel.RootActivity);
 
