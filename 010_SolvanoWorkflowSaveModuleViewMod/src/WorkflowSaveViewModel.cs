@@ -53,14 +53,18 @@ namespace Solvano.WorkflowSaveModule.ViewModels
 			// saving, so the stored model matches what is on screen.
 			_storageData.DesignerModel.RootActivity = surface.Designer.Context.Services.GetService<ModelService>().Root.GetCurrentValue();
 			if (!ValidateDesigner(surface)) return;
-			if (!ValidateOverride()) return;
 			try
 			{
-
+				IDesignerModel existingData;
+				if (!ValidateOverride(out existingData)) return;
 				if (this._storageData.WorkflowType == null)
 					throw new InvalidOperationException("no workflow type");
 				if (_storageData.WorkflowType.StorageAdapter.SaveDesignerModel(_storageData.DesignerModel))
 				{
+					// The overridden workflow is deleted only once the new one is stored, and not
+					// when the save has just replaced it under the same key.
+					if (existingData != null && !Equals(existingData.Key, _storageData.DesignerModel.Key))
+						_storageData.WorkflowType.StorageAdapter.DeleteDesignerModel(existingData.Key);
                     _storageData.DesignerModel.ApplyKey();
 					_mainViewModel.PostStatus("Workflow saved");
 				}
@@ -87,14 +91,15 @@ namespace Solvano.WorkflowSaveModule.ViewModels
 			}
 		}
 
-		private bool ValidateOverride()
+		private bool ValidateOverride(out IDesignerModel existingData)
 		{
+			existingData = null;
 			if (_storageData.DesignerModel != null
 			   && _storageData.DesignerModel.HasKeyChanged)
 			{
 				// Only a changed key can collide with another stored workflow, so the lookup is
 				// skipped when the key is unchanged.
-				var existingData = _storageData.WorkflowType.StorageAdapter.GetDesignerModel(_storageData.DesignerModel.Key);
+				existingData = _storageData.WorkflowType.StorageAdapter.GetDesignerModel(_storageData.DesignerModel.Key);
 				if (existingData != null)
 				{
 					MessageBoxResult result = MessageBoxResult.No;
@@ -107,9 +112,6 @@ namespace Solvano.WorkflowSaveModule.ViewModels
 						_mainViewModel.PostStatus("Save canceled");
 						return false;
 					}
-					// The existing workflow is deleted before the new one is saved, so a later
-					// failed or cancelled save leaves neither stored.
-					_storageData.WorkflowType.StorageAdapter.DeleteDesignerModel(existingData.Key);
 				}
 			}
 			return true;
