@@ -93,16 +93,34 @@ namespace Solvano.WorkflowTypeManagementModule.ViewModels
 
                         if (result == MessageBoxResult.No) return;
 
-                        // Deletion runs in the background and changes allWorkflows without taking
-                        // syncSelection.
+                        // Deletion runs in the background on the type and workflow selected when it
+                        // was confirmed, and changes allWorkflows under syncSelection.
+                        var workflowType = SelectedWorkflowType;
+                        var workflow = this.SelectedWorkflow;
                         Task deleter = new Task(() =>
                         {
-                            SelectedWorkflowType.StorageAdapter.DeleteDesignerModel(this.SelectedWorkflow.Key);
+                            try
+                            {
+                                workflowType.StorageAdapter.DeleteDesignerModel(workflow.Key);
 
-                            allWorkflows.Remove(this.SelectedWorkflow);
-                            On_PropertyChanged("AllWorkflows");
+                                lock (this.syncSelection)
+                                {
+                                    allWorkflows.Remove(workflow);
+                                    On_PropertyChanged("AllWorkflows");
+                                }
 
-                            mainViewModel.PostStatus("Delete succeeded");
+                                mainViewModel.PostStatus("Delete succeeded");
+                            }
+                            catch (ApplicationException ex)
+                            {
+                                mainViewModel.PostStatus("Error while deleting workflow: " + ex.Message);
+                                Trace.TraceError(ex.Message);
+                            }
+                            catch (Exception ex)
+                            {
+                                mainViewModel.PostStatus("Error while deleting workflow: internal error");
+                                Trace.TraceError("{0} at {1}", ex.Message, ex.StackTrace);
+                            }
                         });
 
                         deleter.Start();
@@ -137,9 +155,12 @@ namespace Solvano.WorkflowTypeManagementModule.ViewModels
         { 
             get
             {
-                // The list is copied before filtering, so the enumeration works on a snapshot of
-                // allWorkflows.
-                return this.allWorkflows.ToArray().Where(MatchesSearchCriteria).ToArray();
+                // The list is copied under syncSelection before filtering, so the enumeration works
+                // on a snapshot of allWorkflows.
+                lock (this.syncSelection)
+                {
+                    return this.allWorkflows.ToArray().Where(MatchesSearchCriteria).ToArray();
+                }
             }
         }
 
