@@ -231,12 +231,12 @@ namespace Solvano.ActivityWorkflowType
             string sourceTemplate;
             using (StreamReader reader = new StreamReader(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "template.txt")))
             {
-                // Double quotes in the inserted values become single quotes, so no double quote
-                // from them reaches the generated source. A null value removes its placeholder,
-                // because Replace with null deletes the matched text.
-                xaml = xaml == null ? null : xaml.Replace('"', '\'');
-                description = description == null ? null : description.Replace('"', '\'');
-                activityName = activityName == null ? null : activityName.Replace('"', '\'');
+                // Double quotes in the inserted values are doubled, as the template's verbatim
+                // strings need, so each value reads back unchanged from the compiled class. A null
+                // value removes its placeholder, because Replace with null deletes the matched text.
+                xaml = xaml == null ? null : xaml.Replace("\"", "\"\"");
+                description = description == null ? null : description.Replace("\"", "\"\"");
+                activityName = activityName == null ? null : activityName.Replace("\"", "\"\"");
 
                 sourceTemplate = reader.ReadToEnd();
                 // Each placeholder is replaced at every place it appears in the template, not only
