@@ -33,22 +33,27 @@ namespace Solvano.WorkflowSaveModule.ViewModels
 		private readonly Dispatcher _dispatcher = Dispatcher.CurrentDispatcher;
 
 		public WorkflowSaveViewModel(IDesignerViewModel designerViewModel, IMainViewModel mainViewModel, WorkflowStorageData storageData)
-		{(this._storageData) = storageData;
-		(this._mainViewModel) = mainViewModel;
-		(this._designerViewModel) = designerViewModel;
+		{
+			_storageData = storageData;
+			_mainViewModel = mainViewModel;
+			_designerViewModel = designerViewModel;
 		}
 
 		public RelayCommand SaveCommand
 		{
 			get
-			{ _saveCommand = (((_saveCommand != null))?(_saveCommand):((new RelayCommand(new Action<object>(((obj) => new Task(new Action(Save)).Start())), new Predicate<object>(((obj) => ((_storageData.DesignerModel != null) && ((_designerViewModel.CurrentSurface != null) && (_designerViewModel.CurrentSurface is IDesignerSurface)))))))));
+			{
+				_saveCommand = _saveCommand ??
+					new RelayCommand(obj => new Task(Save).Start(),
+						obj => _storageData.DesignerModel != null && _designerViewModel.CurrentSurface is IDesignerSurface);
 				return _saveCommand;
 			}
 		}
 
 		private void Save()
-		{_mainViewModel.PostStatus("Saving workflow ...");
-			var surface = ((IDesignerSurface)_designerViewModel.CurrentSurface);
+		{
+			_mainViewModel.PostStatus("Saving workflow ...");
+			var surface = (IDesignerSurface)_designerViewModel.CurrentSurface;
 			// Copies the designer's current root activity into the model before validation and
 			// saving, so the stored model matches what is on screen.
 			_storageData.DesignerModel.RootActivity = surface.Designer.Context.Services.GetService<ModelService>().Root.GetCurrentValue();
@@ -65,7 +70,7 @@ namespace Solvano.WorkflowSaveModule.ViewModels
 					// when the save has just replaced it under the same key.
 					if (existingData != null && !Equals(existingData.Key, _storageData.DesignerModel.Key))
 						_storageData.WorkflowType.StorageAdapter.DeleteDesignerModel(existingData.Key);
-                    _storageData.DesignerModel.ApplyKey();
+					_storageData.DesignerModel.ApplyKey();
 					_mainViewModel.PostStatus("Workflow saved");
 				}
 				else
