@@ -4,17 +4,18 @@ using System.IO;
 namespace Solvano.ActivityWorkflowType
 {
     /// <summary>
-    /// Folders under the application folder, each created when first asked for: FileName holds
-    /// the stored activity libraries, DestFileName the copies that the toolbox loads.
+    /// Folders under the application folder, each created when first asked for: ActivitiesFolder
+    /// holds the stored activity libraries, LoadedActivitiesFolder the copies that the toolbox
+    /// loads.
     /// </summary>
     public static class ActivityPaths
     {
-        public static string FileName
+        public static string ActivitiesFolder
         {
             get { return GetFolder("Activities"); }
         }
 
-        public static string DestFileName
+        public static string LoadedActivitiesFolder
         {
             get { return GetFolder("LoadedActivities"); }
         }

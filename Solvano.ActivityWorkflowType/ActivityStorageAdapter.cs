@@ -26,8 +26,8 @@ namespace Solvano.ActivityWorkflowType
 
     public class ActivityStorageAdapter : IStorageAdapter
     {
-        private string compiledFileName = ActivityPaths.DestFileName;
-        private string sourceFileName = ActivityPaths.FileName;
+        private string loadedActivitiesFolder = ActivityPaths.LoadedActivitiesFolder;
+        private string activitiesFolder = ActivityPaths.ActivitiesFolder;
         /// <summary>
         /// Captured when the adapter is built, so the XAML parsing in GetDesignerModel runs on the
         /// thread that created the adapter.
@@ -36,13 +36,13 @@ namespace Solvano.ActivityWorkflowType
 
         public ActivityStorageAdapter()
         {
-            // Handles assemblies the runtime cannot find by scanning compiledFileName for a file
-            // whose full assembly name matches the request, then loading the first match. With no
-            // match the handler returns null and resolution fails as it normally would. Each new
+            // Handles assemblies the runtime cannot find by scanning loadedActivitiesFolder for a
+            // file whose full assembly name matches the request, then loading the first match. With
+            // no match the handler returns null and resolution fails as it normally would. Each new
             // adapter registers one more handler.
             AppDomain.CurrentDomain.AssemblyResolve +=
                 (sender, e) =>
-                Directory.EnumerateFiles(compiledFileName)
+                Directory.EnumerateFiles(loadedActivitiesFolder)
                          .Where(item => AssemblyName.GetAssemblyName(item).FullName == e.Name)
                          .Select(item => Assembly.LoadFrom(item))
                          .FirstOrDefault();
@@ -52,7 +52,7 @@ namespace Solvano.ActivityWorkflowType
         {
             List<WorkflowDescription> result = new List<WorkflowDescription>();
 
-            foreach (string file in Directory.GetFiles(sourceFileName, "*.dll"))
+            foreach (string file in Directory.GetFiles(activitiesFolder, "*.dll"))
             {
                 // LoadFrom runs on a temporary copy, so the stored library itself is not held open
                 // and SaveDesignerModel or DeleteDesignerModel can still overwrite or remove it.
@@ -98,7 +98,7 @@ namespace Solvano.ActivityWorkflowType
         {
             // The key is the activity name, so a key of "A.B" maps to "A.B.dll" in the storage
             // folder. When that file is absent, null is returned.
-            string file = Path.Combine(sourceFileName, string.Format("{0}.dll", key));
+            string file = Path.Combine(activitiesFolder, string.Format("{0}.dll", key));
             if (!File.Exists(file))
             {
                 return null;
@@ -201,7 +201,7 @@ namespace Solvano.ActivityWorkflowType
             }
 
             //copy to target
-            File.Copy(fileName, Path.Combine(sourceFileName, string.Format("{0}.dll", name)), true);
+            File.Copy(fileName, Path.Combine(activitiesFolder, string.Format("{0}.dll", name)), true);
             // The stored library is replaced only after a compile without errors, overwriting any
             // library of the same name, and the temporary output is then removed.
             File.Delete(fileName);
@@ -211,7 +211,7 @@ namespace Solvano.ActivityWorkflowType
 
         public bool DeleteDesignerModel(object key)
         {
-            string file = Path.Combine(sourceFileName, string.Format("{0}.dll", key));
+            string file = Path.Combine(activitiesFolder, string.Format("{0}.dll", key));
             // Returns false without error when no library exists for the key.
             if (File.Exists(file))
             {

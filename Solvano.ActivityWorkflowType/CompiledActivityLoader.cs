@@ -6,8 +6,9 @@ using System.Reflection;
 namespace Solvano.ActivityWorkflowType
 {
     /// <summary>
-    /// Loads the stored activity libraries from their copies in ActivityPaths.DestFileName and
-    /// keeps each compiled activity type under its activity name.
+    /// Loads the stored activity libraries from their copies in
+    /// ActivityPaths.LoadedActivitiesFolder and keeps each compiled activity type under its
+    /// activity name.
     /// </summary>
     public class CompiledActivityLoader
     {
@@ -15,8 +16,8 @@ namespace Solvano.ActivityWorkflowType
 
         public void LoadActivities(bool copyMissing)
         {
-            string copyFolder = ActivityPaths.DestFileName;
-            foreach (string file in Directory.GetFiles(ActivityPaths.FileName, "*.dll"))
+            string copyFolder = ActivityPaths.LoadedActivitiesFolder;
+            foreach (string file in Directory.GetFiles(ActivityPaths.ActivitiesFolder, "*.dll"))
             {
                 // Every save compiles a new assembly name, so a copy named after it is never
                 // overwritten while it is loaded.

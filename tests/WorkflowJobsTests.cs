@@ -209,7 +209,7 @@ namespace Solvano.WorkflowDesigner.Tests
         [Fact]
         public void DeleteRemovesTheStoredLibrary()
         {
-            var library = Path.Combine(ActivityPaths.FileName, "Tests.Deleted.dll");
+            var library = Path.Combine(ActivityPaths.ActivitiesFolder, "Tests.Deleted.dll");
             File.WriteAllText(library, "");
             var adapter = new ActivityStorageAdapter();
 
