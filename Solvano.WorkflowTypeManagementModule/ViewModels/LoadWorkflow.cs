@@ -61,7 +61,7 @@ namespace Solvano.WorkflowTypeManagementModule.ViewModels
         /// Shows an invalid definition in the error view when the designer supports it; otherwise
         /// it only reports "Invalid xaml" and the load fails.
         /// </summary>
-        bool LoadErrorDesinerModel(LoadWorkflowException loadEx)
+        bool LoadErrorDesignerModel(LoadWorkflowException loadEx)
         {
             if (!(this.designerViewModel is ILoadErrorDesignerViewModel))
             {
@@ -135,7 +135,7 @@ namespace Solvano.WorkflowTypeManagementModule.ViewModels
             }
             catch (LoadWorkflowException ex)
             {
-                return LoadErrorDesinerModel(ex);
+                return LoadErrorDesignerModel(ex);
             }
             catch (ApplicationException ex)
             {
