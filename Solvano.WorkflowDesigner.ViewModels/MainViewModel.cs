@@ -70,16 +70,15 @@ namespace Solvano.WorkflowDesigner.ViewModels
                 {
                     // Cleared first so an empty input leaves no stale errors behind.
                     this.Errors.Clear();
-                    // Materialised once so the sequence is not enumerated twice; despite its name,
-                    // this holds the errors.
-                    var noErrors = errors.ToArray();
-                    if (noErrors.Any() == false)
+                    // Materialised once so the sequence is not enumerated twice.
+                    var errorList = errors.ToArray();
+                    if (errorList.Any() == false)
                     {
                         this.ErrorPopupIsOpen = false;
                     }
                     else
                     {
-                        foreach (var error in noErrors)
+                        foreach (var error in errorList)
                         {
                             this.Errors.Add(error);
                         }
