@@ -39,8 +39,7 @@ namespace Solvano.WorkflowTypeManagementModule.ViewModels
             this.workflowCreator = workflowCreator;
             this.Progressing = false;
             this.ProgressOpacity = 0;
-            var workflowTypeCreators = container.ResolveAll<IWorkflowType>();
-            var workflowTypes = workflowTypeCreators.ToArray();
+            var workflowTypes = container.ResolveAll<IWorkflowType>().ToArray();
             // Generate tree of workflow types
             this.Root = new AppTreeGenerator().Generate(workflowTypes);
             this.Root.SelectionChanged += Root_SelectionChanged;
